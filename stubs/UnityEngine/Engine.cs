@@ -105,7 +105,7 @@ namespace UnityEngine
         /// </summary>
         internal static T[] Find<T>() where T : Component
         {
-            return objects.Where(o => !o.destroyed && !o.Root.prefab && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
+            return objects.Where(o => o.InScene).SelectMany(o => o.components.OfType<T>()).ToArray();
         }
 
         /// <summary>

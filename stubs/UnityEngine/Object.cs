@@ -113,6 +113,14 @@ namespace UnityEngine
             get { return destroyed; }
         }
 
+        /// <summary>
+        /// Active, not destroyed and not part of a prefab.
+        /// </summary>
+        internal bool InScene
+        {
+            get { return !destroyed && !Root.prefab && activeInHierarchy; }
+        }
+
         internal GameObject Root
         {
             get { return transform.parent is null ? this : transform.parent.gameObject.Root; }
@@ -146,7 +154,7 @@ namespace UnityEngine
         /// </summary>
         public static GameObject Find(string name)
         {
-            return Engine.objects.FirstOrDefault(o => o.name == name && !o.destroyed && !o.Root.prefab && o.activeInHierarchy);
+            return Engine.objects.FirstOrDefault(o => o.name == name && o.InScene);
         }
 
         internal GameObject Clone(Transform parent)
