@@ -20,6 +20,8 @@ public class GameTests
     public GameTests()
     {
         PlayerPrefs.path = Path.GetTempFileName();
+        GlobalValue.isSound = GlobalValue.isMusic = true;
+        SoundManager.SoundVolume = 1f;
         Console.SetOut(output);
     }
 
