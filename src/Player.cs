@@ -131,7 +131,7 @@ public class Player : MonoBehaviour
         }
 
         //isGrounded?
-        if (Physics2D.OverlapCircle((Vector2)transform.position, 0.5f, whatIsGround))
+        if (Physics2D.OverlapCircle(transform.position, 0.5f, whatIsGround))
         {
             isGrounded = true;
         }
