@@ -38,7 +38,6 @@ public class LevelManager : MonoBehaviour
         }
 
         // Level numbers start at 1 while the array starts at 0, so level 1 is levelList[0].
-        int levelValue = level - 1;
-        Instantiate(levelList[levelValue], spawnPoint.position, Quaternion.identity);
+        Instantiate(levelList[level - 1], spawnPoint.position, Quaternion.identity);
     }
 }

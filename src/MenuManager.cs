@@ -54,8 +54,7 @@ public class MenuManager : MonoBehaviour
     public void UpdateLevelName(int level, int totolLevels, int attempts)
     {
         // Both numbers are padded to two digits, so level 3 of 12 shows as "03-12".
-        string s = string.Format("{0:00}-{1:00}", level, totolLevels);
-        levelText.text = s;
+        levelText.text = string.Format("{0:00}-{1:00}", level, totolLevels);
         levelText.gameObject.GetComponent<Animator>().SetTrigger("Effect");
 
         attemptText.text = attempts + string.Empty;

@@ -24,8 +24,7 @@ public class Menu_UI : MonoBehaviour
         else
         {
             Continue.SetActive(true);
-            string s = string.Format("{0:00}-{1:00}", GameManager.HighLevel, GameManager.instance.totalLevels);
-            currentLevel.text = "Current lv: " + s;
+            currentLevel.text = "Current lv: " + string.Format("{0:00}-{1:00}", GameManager.HighLevel, GameManager.instance.totalLevels);
         }
 
         if (GlobalValue.isSound)
