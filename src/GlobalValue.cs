@@ -2,6 +2,9 @@ using UnityEngine;
 
 public class GlobalValue : MonoBehaviour
 {
+    /// <summary>
+    /// Static fields persist across scene reloads, which is how isRestart survives Restart.
+    /// </summary>
     public static bool isRestart;
 
     public static bool isSound = true;
@@ -12,9 +15,6 @@ public class GlobalValue : MonoBehaviour
     /// </summary>
     public static int levelPlaying = 1;
 
-    /// <summary>
-    /// Static fields persist across scene reloads, which is how isRestart survives Restart.
-    /// </summary>
     public static int levelPlayingPathLeft = 1;
 
     /// <summary>
