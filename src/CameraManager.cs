@@ -53,8 +53,8 @@ public class CameraManager : MonoBehaviour
 
     public float shakeIntensity = .5f;
     public float shakeDecay = 0.05f;
-    private Vector3 OriginalPos;
-    private Quaternion OriginalRot;
+    private Vector3 shakeStartPos;
+    private Quaternion shakeStartRot;
     private bool isShakeRunning;
 
     private void Awake()
@@ -190,8 +190,8 @@ public class CameraManager : MonoBehaviour
 
     public void DoShake()
     {
-        OriginalPos = transform.position;
-        OriginalRot = transform.rotation;
+        shakeStartPos = transform.position;
+        shakeStartRot = transform.rotation;
         StartCoroutine("ProcessShake");
     }
 
@@ -202,25 +202,25 @@ public class CameraManager : MonoBehaviour
         if (!isShakeRunning)
         {
             isShakeRunning = true;
-            float ShakeIntensity = shakeIntensity;
+            float intensity = shakeIntensity;
             // With intensity 0.5 and decay 0.05 the loop runs about ten frames.
-            while (ShakeIntensity > 0)
+            while (intensity > 0)
             {
                 //Shake Position
                 if (shakePosition)
                 {
-                    transform.position = OriginalPos + Random.insideUnitSphere * ShakeIntensity;
+                    transform.position = shakeStartPos + Random.insideUnitSphere * intensity;
                 }
                 //Shake Rotation
                 if (shakeRotation)
                 {
-                    transform.rotation = new Quaternion(OriginalRot.x + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
-                    OriginalRot.y + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
-                    OriginalRot.z + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
-                    OriginalRot.w + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f);
+                    transform.rotation = new Quaternion(shakeStartRot.x + Random.Range(-intensity, intensity) * .2f,
+                    shakeStartRot.y + Random.Range(-intensity, intensity) * .2f,
+                    shakeStartRot.z + Random.Range(-intensity, intensity) * .2f,
+                    shakeStartRot.w + Random.Range(-intensity, intensity) * .2f);
                 }
 
-                ShakeIntensity -= shakeDecay;
+                intensity -= shakeDecay;
 
                 yield return null;
             }
