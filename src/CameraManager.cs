@@ -225,6 +225,10 @@ public class CameraManager : MonoBehaviour
                 yield return null;
             }
             isShakeRunning = false;
+            if (shakeRotation)
+            {
+                transform.rotation = shakeStartRot;
+            }
 
             // After shaking, X is forced to 0 while Y and Z keep their last values.
             transform.position = new Vector3(0f, transform.position.y, transform.position.z);

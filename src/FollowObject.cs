@@ -21,12 +21,11 @@ public class FollowObject : MonoBehaviour
             // store our position as a vector
             // and set the z to whatever it needs to be
             // to keep 2d working
-            Vector3 v3 = Vector3.zero;
+            Vector3 v3 = transform.position;
 
             // check the flags and assign the corresponding axes values to the cameras position
             if (followX) { v3.x = target.transform.position.x; }
-            // Any axis not followed is set to 0 rather than kept at its current value, because the
-            // vector starts from zero.
+            // Any axis not followed keeps this object's own value, because the vector starts from it.
             if (followY) { v3.y = target.transform.position.y; }
             if (followZ) { v3.z = target.transform.position.z; }
 
@@ -42,11 +41,11 @@ public class FollowObject : MonoBehaviour
             // store our position as a vector
             // and set the z to whatever it needs to be
             // to keep 2d working
-            Vector3 v3 = Vector3.zero;
+            Vector3 v3 = transform.position;
 
             // check the flags and assign the corresponding axes values to the cameras position
             if (followX) { v3.x = target.transform.position.x; }
-            // Same rule as in Update: axes not followed are reset to 0, not held.
+            // Same rule as in Update: axes not followed are held at their current value.
             if (followY) { v3.y = target.transform.position.y; }
             if (followZ) { v3.z = target.transform.position.z; }
 

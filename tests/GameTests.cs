@@ -87,6 +87,14 @@ public class GameTests
         Assert.Equal("0", Menu.attemptText.text);
         Assert.Equal(0.75f, Player.position.y, 2);
         Assert.True(Player.position.x > 1f && View.transform.position.x > 1f);
+        FollowObject background = Object.FindObjectOfType<FollowObject>();
+        foreach (bool isFixedUpdate in new[] { true, false })
+        {
+            background.isFixedUpdate = isFixedUpdate;
+            background.transform.position = new Vector3(0f, 2f, 10f);
+            Do("wait 0.5");
+            Assert.Equal(new Vector3(View.transform.position.x, 2f, 10f), background.transform.position);
+        }
     }
 
     [Fact]
